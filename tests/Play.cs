@@ -1,0 +1,65 @@
+// Test helper: a fresh start of the program for each test, its printed output, and what a player sees.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play {
+	public static StringWriter output;
+
+	/// <summary>
+	/// Clears the shared state (scene, stored preferences, the settings and the plug-ins' state)
+	/// and captures what the program prints.
+	/// </summary>
+	public static void Reset() {
+		output = new StringWriter();
+		Console.SetOut(output);
+		Engine.Reset();
+		PlayerPrefs.DeleteAll();
+		foreach (Type type in new[] { typeof(GlobalSettings), typeof(FuseAPI), typeof(Upsight), typeof(ChartboostAndroid), typeof(AdMobAndroid), typeof(GoogleIAB), typeof(EtceteraAndroid) }) {
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+				if (field.IsLiteral || typeof(Delegate).IsAssignableFrom(field.FieldType)) {
+					continue;
+				}
+				if (!initial.ContainsKey(field)) {
+					initial[field] = field.GetValue(null);
+				}
+				object value = initial[field];
+				field.SetValue(null, value is IEnumerable && !(value is string) && !(value is Array) ? Activator.CreateInstance(field.FieldType) : value);
+			}
+		}
+	}
+
+	static Dictionary<FieldInfo, object> initial = new Dictionary<FieldInfo, object>();
+
+	/// <summary>
+	/// Starts the program at the splash, as the example does.
+	/// </summary>
+	public static void Boot() {
+		Reset();
+		Host.Boot();
+	}
+
+	public static void ToMenu() {
+		Boot();
+		Host.Wait(3.1f);
+		Assert.Equal(1, Application.loadedLevel);
+	}
+
+	public static Transform Item(string name) {
+		return GameObject.Find(name).transform;
+	}
+
+	public static bool Shown(string name) {
+		return Item(name).position.x > -500000;
+	}
+
+	public static bool Printed(string text) {
+		return output.ToString().Contains(text);
+	}
+}
