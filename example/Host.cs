@@ -9,6 +9,7 @@ public static class Host {
 	public static void Boot() {
 		Engine.RegisterScene(0, Scenes.Splash);
 		Engine.RegisterScene(1, Scenes.Menu);
+		Engine.RegisterScene(2, Scenes.Game);
 		Engine.levelLoaded -= PrintLoad;
 		Engine.levelLoaded += PrintLoad;
 		Engine.LoadLevelNow(0);

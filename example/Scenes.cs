@@ -31,19 +31,31 @@ public static partial class Scenes {
 	/// A button nearer the camera than the play, with a box collider at its own place.
 	/// </summary>
 	static Transform Button(string name, Transform parent, float x, float y) {
-		Transform button = Sprite(name, parent, x, y, parent == null ? uiDepth : 0);
+		return Button(name, parent, x, y, parent == null ? uiDepth : 0);
+	}
+
+	static Transform Button(string name, Transform parent, float x, float y, float z) {
+		Transform button = Sprite(name, parent, x, y, z);
 		Box(button, 0.9f, 0.6f);
 		return button;
 	}
 
 	static Transform Sound(string name) {
-		GameObject item = Make(name, null, 0, 0, 0);
+		return Sound(name, null);
+	}
+
+	static Transform Sound(string name, Transform parent) {
+		GameObject item = Make(name, parent, 0, 0, 0);
 		item.AddComponent<AudioSource>();
 		return item.transform;
 	}
 
 	static Transform Text(string name, Transform parent, float x, float y) {
-		Transform text = Sprite(name, parent, x, y, parent == null ? uiDepth : 0);
+		return Text(name, parent, x, y, parent == null ? uiDepth : 0);
+	}
+
+	static Transform Text(string name, Transform parent, float x, float y, float z) {
+		Transform text = Sprite(name, parent, x, y, z);
 		text.gameObject.AddComponent<TextMesh>();
 		return text;
 	}

@@ -21,6 +21,7 @@ public static class Play {
 		Console.SetOut(output);
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();
+		UnityEngine.Random.seed = 3;
 		foreach (Type type in new[] { typeof(GlobalSettings), typeof(FuseAPI), typeof(Upsight), typeof(ChartboostAndroid), typeof(AdMobAndroid), typeof(GoogleIAB), typeof(EtceteraAndroid) }) {
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
 				if (field.IsLiteral || typeof(Delegate).IsAssignableFrom(field.FieldType)) {
@@ -49,6 +50,24 @@ public static class Play {
 		Boot();
 		Host.Wait(3.1f);
 		Assert.Equal(1, Application.loadedLevel);
+	}
+
+	/// <summary>
+	/// From the splash through the menu's start button into the game's first frames.
+	/// </summary>
+	public static GamePlay ToGame() {
+		ToMenu();
+		Host.Run("tap startButton");
+		Host.Wait(0.5f);
+		Assert.Equal(2, Application.loadedLevel);
+		return GameObject.Find("GamePlay").GetComponent<GamePlay>();
+	}
+
+	/// <summary>
+	/// A script's own field, private or not.
+	/// </summary>
+	public static T Get<T>(object script, string field) {
+		return (T)script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(script);
 	}
 
 	public static Transform Item(string name) {
