@@ -1478,6 +1478,7 @@ public class GamePlay : MonoBehaviour {
 					Debug.Log("PLAYING SOUND SHARE HERE");
 					soundClick.audio.Play();
 				}
+				StartCoroutine(CaptureScreen());
 				return;
 			}
 						

@@ -64,6 +64,26 @@ public static class Play {
 	}
 
 	/// <summary>
+	/// A player with this many games behind them, who has seen the first turtle offer lately and
+	/// the parachute tip four times, so that no popup or tip opens the next game.
+	/// </summary>
+	public static void Played(int games) {
+		PlayerPrefs.SetInt("TIMESPL", games);
+		PlayerPrefs.SetInt("STO", 1);
+		PlayerPrefs.SetInt("LSS", games);
+		PlayerPrefs.SetInt("PARATIP", 4);
+	}
+
+	/// <summary>
+	/// A fire meets the frog; the game-over screen follows two seconds later.
+	/// </summary>
+	public static void Die(GamePlay game) {
+		Get<Fire[]>(game, "fireBuffer")[0].transform.position = Item("playerFrog").position;
+		Host.Wait(2.2f);
+		Assert.True(Shown("gameOverOkButton"));
+	}
+
+	/// <summary>
 	/// A script's own field, private or not.
 	/// </summary>
 	public static T Get<T>(object script, string field) {
