@@ -10,6 +10,7 @@ public static class Host {
 		Engine.RegisterScene(0, Scenes.Splash);
 		Engine.RegisterScene(1, Scenes.Menu);
 		Engine.RegisterScene(2, Scenes.Game);
+		Engine.RegisterScene(3, Scenes.Shop);
 		Engine.levelLoaded -= PrintLoad;
 		Engine.levelLoaded += PrintLoad;
 		Engine.LoadLevelNow(0);

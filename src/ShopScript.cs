@@ -414,7 +414,7 @@ public class ShopScript : MonoBehaviour {
 		{
 			extendedError = ". Select Restore Purchases option in main menu.";
 		}
-		else
+		
 		if(error != null 
 		   && error.ToLowerInvariant().Contains("response: -1005"))
 		{
