@@ -28,6 +28,7 @@ public class Fuseboxx : MonoBehaviour {
             return;
 		FuseAPI.SessionStartReceived += sessionStarted;
 		FuseAPI.AdWillClose += adWillClose;
+		FuseAPI.AdAvailabilityResponse += adAvailabilityResponse;
 
 		logOutput = logOutput + "Actions registered \n";
 	}
@@ -91,6 +92,7 @@ public class Fuseboxx : MonoBehaviour {
 	void UnRegisterActions() {
 		FuseAPI.SessionStartReceived -= sessionStarted;
 		FuseAPI.AdWillClose -= adWillClose;
+		FuseAPI.AdAvailabilityResponse -= adAvailabilityResponse;
 	}
 	
 	void OnDestroy() {

@@ -21,12 +21,14 @@ public static class FuseAPI {
 	}
 
 	/// <summary>
-	/// There is never an ad: the answer is (0, 0).
+	/// Whether an ad is ready: never, unless a test's own call sets it.
 	/// </summary>
+	public static bool adAvailable;
+
 	public static void CheckAdAvailable() {
-		Console.WriteLine("[Fuse] no ad available");
+		Console.WriteLine(adAvailable ? "[Fuse] ad available" : "[Fuse] no ad available");
 		if (AdAvailabilityResponse != null) {
-			AdAvailabilityResponse(0, 0);
+			AdAvailabilityResponse(adAvailable ? 1 : 0, 0);
 		}
 	}
 
