@@ -133,10 +133,7 @@ public class GameTests {
 	[InlineData("spearBuffer", "hit_spear")]
 	[InlineData("scorpionBuffer", "hit_scorpion")]
 	public void TouchingAHazardKillsTheFrogWithItsCause(string pool, string cause) {
-		GamePlay game = Play.ToGame();
-		Component hazard = Play.Get<Component[]>(game, pool)[0];
-		hazard.transform.position = Frog.position;
-		Host.Wait(2.1f);
+		Play.Die(Play.ToGame(), pool);
 		Assert.True(Play.Printed("GAME_OVER CAUSE_DEATH=" + cause));
 		Assert.Equal(cause == "hit_eel", GlobalSettings.diedByEelLastGame);
 		Assert.Equal(cause == "hit_scorpion", GlobalSettings.diedByScorpionLastGame);
@@ -186,12 +183,9 @@ public class GameTests {
 		Assert.False(Play.Printed("ERE 1 ") || Play.Printed("ERE 2 ") || Play.Printed("ERE 3 ") || Play.Printed("ERE 5b"));
 		Assert.False(GlobalSettings.IsFirstTimePlayer());
 
-		Host.Run("tap gameOverOkButton");
-		Host.Wait(0.1f);
-		game = GameObject.Find("GamePlay").GetComponent<GamePlay>();
+		game = Play.Again();
 		Host.Run("tap eelTipIngame");
-		Play.Get<Eel[]>(game, "eelBuffer")[0].transform.position = Frog.position;
-		Host.Wait(2.2f);
+		Play.Die(game, "eelBuffer");
 		Assert.Equal("BEST SCORE: 1", Play.Item("gameOverBestScore3DText").GetComponent<TextMesh>().text);
 		Assert.Equal(2, GlobalSettings.GetNumberOfGamesPlayed());
 	}

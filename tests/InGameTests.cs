@@ -95,11 +95,8 @@ public class InGameTests {
 
 	[Fact]
 	public void AnEelDeathShowsTheEelTipOnceAndATapHidesIt() {
-		GamePlay game = GameAfter(1);
-		Play.Get<Eel[]>(game, "eelBuffer")[0].transform.position = Play.Item("playerFrog").position;
-		Host.Wait(2.2f);
-		Host.Run("tap gameOverOkButton");
-		Host.Wait(0.1f);
+		Play.Die(GameAfter(1), "eelBuffer");
+		GamePlay game = Play.Again();
 		Assert.True(Play.Shown("eelTipIngame"));
 		Assert.True(Play.Printed("[Flurry] EEL_TIP"));
 		Assert.False(Play.Item("soundMusic").audio.isPlaying);
@@ -107,38 +104,30 @@ public class InGameTests {
 		Assert.False(Play.Shown("eelTipIngame"));
 		Assert.True(Play.Item("soundMusic").audio.isPlaying);
 
-		game = GameObject.Find("GamePlay").GetComponent<GamePlay>();
-		Play.Get<Eel[]>(game, "eelBuffer")[0].transform.position = Play.Item("playerFrog").position;
-		Host.Wait(2.2f);
-		Host.Run("tap gameOverOkButton");
-		Host.Wait(0.1f);
+		Play.Die(game, "eelBuffer");
+		Play.Again();
 		Assert.False(Play.Shown("eelTipIngame"));
 	}
 
 	[Fact]
 	public void AScorpionDeathShowsTheScorpionTipAndAGameWithoutParachuteTheParachuteTip() {
-		GamePlay game = GameAfter(1);
-		Play.Get<Scorpion[]>(game, "scorpionBuffer")[0].transform.position = Play.Item("playerFrog").position;
-		Host.Wait(2.2f);
-		Host.Run("tap gameOverOkButton");
-		Host.Wait(0.1f);
+		Play.Die(GameAfter(1), "scorpionBuffer");
+		GamePlay game = Play.Again();
 		Assert.True(Play.Shown("scorpionTipIngame"));
 		Assert.True(Play.Printed("[Flurry] SCORPION_TIP"));
 		Host.Run("tap scorpionTipIngame");
 		Assert.False(Play.Shown("scorpionTipIngame"));
 
 		PlayerPrefs.SetInt("PARATIP", 3);
-		Play.Die(GameObject.Find("GamePlay").GetComponent<GamePlay>());
-		Host.Run("tap gameOverOkButton");
-		Host.Wait(0.1f);
+		Play.Die(game);
+		game = Play.Again();
 		Assert.True(Play.Shown("parachuteTipIngame"));
 		Assert.True(Play.Printed("[Flurry] PARACHUTE_TIP TIMES_SHOWN=4"));
 		Host.Run("tap parachuteTipIngame");
 		Assert.False(Play.Shown("parachuteTipIngame"));
 
-		Play.Die(GameObject.Find("GamePlay").GetComponent<GamePlay>());
-		Host.Run("tap gameOverOkButton");
-		Host.Wait(0.1f);
+		Play.Die(game);
+		Play.Again();
 		Assert.False(Play.Shown("parachuteTipIngame"));
 	}
 

@@ -75,12 +75,22 @@ public static class Play {
 	}
 
 	/// <summary>
-	/// A fire meets the frog; the game-over screen follows two seconds later.
+	/// A hazard of the pool (a fire unless named) meets the frog; the game-over screen follows two
+	/// seconds later.
 	/// </summary>
-	public static void Die(GamePlay game) {
-		Get<Fire[]>(game, "fireBuffer")[0].transform.position = Item("playerFrog").position;
+	public static void Die(GamePlay game, string pool = "fireBuffer") {
+		Get<Component[]>(game, pool)[0].transform.position = Item("playerFrog").position;
 		Host.Wait(2.2f);
 		Assert.True(Shown("gameOverOkButton"));
+	}
+
+	/// <summary>
+	/// OK on the game-over screen, into the next game.
+	/// </summary>
+	public static GamePlay Again() {
+		Host.Run("tap gameOverOkButton");
+		Host.Wait(0.1f);
+		return GameObject.Find("GamePlay").GetComponent<GamePlay>();
 	}
 
 	/// <summary>
