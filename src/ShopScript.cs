@@ -414,7 +414,6 @@ public class ShopScript : MonoBehaviour {
 		{
 			extendedError = ". Select Restore Purchases option in main menu.";
 		}
-		
 		if(error != null 
 		   && error.ToLowerInvariant().Contains("response: -1005"))
 		{

@@ -113,7 +113,6 @@ namespace UnityEngine {
 	/// centred on the camera; it looks along +z.
 	/// </summary>
 	public class Camera : Behaviour {
-		public bool orthographic = true;
 		public float orthographicSize = 3.2f;
 
 		public static Camera main {

@@ -100,9 +100,6 @@ namespace UnityEngine {
 
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("GameObject") {
-		}
-
 		public GameObject(string name) {
 			this.name = name;
 			transform = AddComponent<Transform>();
@@ -155,10 +152,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() where T : Component {
 			return gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type) {
-			return gameObject.GetComponent(type);
 		}
 	}
 

@@ -68,10 +68,6 @@ namespace UnityEngine {
 	}
 
 	public struct Rect {
-		public float x;
-		public float y;
-		public float width;
-		public float height;
 	}
 
 	public struct Bounds {
