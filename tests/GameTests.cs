@@ -104,6 +104,13 @@ public class GameTests {
 			hazardOnFourth |= System.Math.Abs(fire.transform.position.x - (landX + 9)) < 0.01f;
 		}
 		Assert.True(hazardOnFourth);
+
+		typeof(GamePlay).GetField("currentScore", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(game, 20);
+		for (int i = 0; i < 40; i++) {
+			Frog.position = new Vector3(Frog.position.x + 3, 10, 0);
+			Host.Wait(1 / 60f);
+		}
+		Assert.Contains(Play.Get<Eel[]>(game, "eelBuffer"), eel => eel.transform.position.x > 40);
 	}
 
 	[Fact]
