@@ -62,8 +62,7 @@ public class AdsTests {
 		FuseAPI.gameConfiguration["includeChartboostInWaterfall"] = "2";
 		FuseAPI.gameConfiguration["includePlayHavenInWaterfallGameOver"] = "1";
 		FuseAPI.gameConfiguration["frogPricesText"] = "0,100,x";
-		Host.Boot();
-		Host.Wait(3.1f);
+		Play.Menu();
 		Assert.Equal(800, GlobalSettings.startFlyCount);
 		Assert.Equal(520, GlobalSettings.turtleOfferPrice);
 		Assert.False(GlobalSettings.includeChartboostInWaterfall);
@@ -81,20 +80,15 @@ public class AdsTests {
 		PlayerPrefs.SetInt("TIMESPL", games);
 	}
 
-	static void Open() {
-		Host.Boot();
-		Host.Wait(3.1f);
-	}
-
 	[Fact]
 	public void TheMenuWaterfallGoesFromUpsightToFuseToChartboostOrAdMob() {
 		Menu(0);
-		Open();
+		Play.Menu();
 		Assert.False(Play.Printed("[Upsight] no content"));
 		Assert.False(AdMobAndroid.bannerShown);
 
 		Menu(1);
-		Open();
+		Play.Menu();
 		Assert.True(Play.Printed("[Upsight] no content for main_menu_2"));
 		Assert.True(Play.Printed("[Fuse] no ad available"));
 		Assert.True(Play.Printed("[Chartboost] interstitial shown and closed: CBLocationMainMenu"));
@@ -102,21 +96,21 @@ public class AdsTests {
 
 		Menu(1);
 		FuseAPI.adAvailable = true;
-		Open();
+		Play.Menu();
 		Assert.True(Play.Printed("[Fuse] ad shown and closed"));
 		Assert.False(Play.Printed("[Chartboost] interstitial shown"));
 
 		Menu(1);
 		FuseAPI.gameConfiguration["includeFuseInWaterfallGameOver"] = "0";
 		FuseAPI.gameConfiguration["includeChartboostInWaterfallGameOver"] = "0";
-		Open();
+		Play.Menu();
 		Assert.True(Play.Printed("[AdMob] interstitial shown and closed"));
 		Assert.True(AdMobAndroid.isInterstitalReady());
 
 		Menu(1);
 		GlobalSettings.RemoveInterstitials();
 		GlobalSettings.RemoveAds();
-		Open();
+		Play.Menu();
 		Assert.False(Play.Printed("[Upsight] no content"));
 		Assert.False(AdMobAndroid.bannerShown);
 	}
@@ -124,7 +118,7 @@ public class AdsTests {
 	[Fact]
 	public void UpsightContentFreezesTheMenuUntilDismissedAndABackButtonPreloads() {
 		Menu(0);
-		Open();
+		Play.Menu();
 		UpsightManager.contentDidDisplay("main_menu_2");
 		Assert.Equal(0, Time.timeScale);
 		UpsightManager.contentDismissed("main_menu_2", "BackButton");
@@ -137,10 +131,7 @@ public class AdsTests {
 		Play.Played(3);
 		GlobalSettings.SetIsNotFirstTimePlayer();
 		GlobalSettings.numberOfGamesPlayedThisSession = 4;
-		Open();
-		Host.Run("tap startButton");
-		Host.Wait(0.5f);
-		return GameObject.Find("GamePlay").GetComponent<GamePlay>();
+		return Play.Game();
 	}
 
 	[Fact]

@@ -6,11 +6,7 @@ public class InGameTests {
 	static GamePlay GameAfter(int games) {
 		Play.Reset();
 		Play.Played(games);
-		Host.Boot();
-		Host.Wait(3.1f);
-		Host.Run("tap startButton");
-		Host.Wait(0.5f);
-		return GameObject.Find("GamePlay").GetComponent<GamePlay>();
+		return Play.Game();
 	}
 
 	[Fact]
@@ -153,14 +149,11 @@ public class InGameTests {
 		PlayerPrefs.SetInt("PARATIP", 4);
 		GlobalSettings.AddFlies(flies);
 		PlayerPrefs.SetInt("IFL", 1);
-		Host.Boot();
-		Host.Wait(3.1f);
-		Host.Run("tap startButton");
-		Host.Wait(0.5f);
+		GamePlay game = Play.Game();
 		Assert.True(Play.Shown("popupTurtleGetitButton"));
 		Assert.Equal("520", Play.Item("popupTurtlePriceText").GetComponent<TextMesh>().text);
 		Assert.False(Play.Item("soundMusic").audio.isPlaying);
-		return GameObject.Find("GamePlay").GetComponent<GamePlay>();
+		return game;
 	}
 
 	[Fact]
@@ -193,10 +186,7 @@ public class InGameTests {
 		Play.Reset();
 		Play.Played(1);
 		GlobalSettings.AddTurtles(1);
-		Host.Boot();
-		Host.Wait(3.1f);
-		Host.Run("tap startButton");
-		Host.Wait(0.5f);
+		GamePlay game = Play.Game();
 		Transform frog = Play.Item("playerFrog");
 		frog.position = new Vector3(0, 0.5f, 0);
 		Host.Run("tap");
@@ -212,6 +202,6 @@ public class InGameTests {
 		Assert.Equal(0, GlobalSettings.GetTurtleCount());
 		Assert.False(GlobalSettings.hasTurtle);
 		Assert.Equal(1, PlayerPrefs.GetInt("LST"));
-		Assert.False(Play.Get<Transform[]>(GameObject.Find("GamePlay").GetComponent<GamePlay>(), "turtleIcons")[0].position.x > -500000);
+		Assert.False(Play.Get<Transform[]>(game, "turtleIcons")[0].position.x > -500000);
 	}
 }

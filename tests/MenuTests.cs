@@ -51,8 +51,7 @@ public class MenuTests {
 	public void RateOpensTheSelectedStoresUrlAndCreditsTheirs() {
 		Play.Reset();
 		GlobalSettings.SelectedAndroidStore = GlobalSettings.AndroidStore.AMAZON;
-		Host.Boot();
-		Host.Wait(3.1f);
+		Play.Menu();
 		Host.Run("tap rateButton");
 		Assert.Equal(GlobalSettings.amaZonRateAppUrl, Engine.openedUrls.Last());
 		Host.Run("wait 0.3");
@@ -71,22 +70,19 @@ public class MenuTests {
 	public void ShopBadgeShowsOnlyWhenAFrogIsAffordableAfterAGameAndBlinks() {
 		Play.Reset();
 		GlobalSettings.AddFlies(500);
-		Host.Boot();
-		Host.Wait(3.1f);
+		Play.Menu();
 		Assert.False(Play.Shown("shopCounterButton"));
 
 		Play.Reset();
 		GlobalSettings.IncrementNumberOfGamesPlayed();
 		GlobalSettings.AddFlies(499);
-		Host.Boot();
-		Host.Wait(3.1f);
+		Play.Menu();
 		Assert.False(Play.Shown("shopCounterButton"));
 
 		Play.Reset();
 		GlobalSettings.IncrementNumberOfGamesPlayed();
 		GlobalSettings.AddFlies(500);
-		Host.Boot();
-		Host.Wait(3.1f);
+		Play.Menu();
 		Assert.True(Play.Shown("shopCounterButton"));
 		Renderer badge = Play.Item("shopCounterButton").renderer;
 		bool before = badge.enabled;

@@ -47,7 +47,20 @@ public static class Play {
 	}
 
 	public static void ToMenu() {
-		Boot();
+		Reset();
+		Menu();
+	}
+
+	public static GamePlay ToGame() {
+		Reset();
+		return Game();
+	}
+
+	/// <summary>
+	/// From the splash to the menu, on the state as the test has set it.
+	/// </summary>
+	public static void Menu() {
+		Host.Boot();
 		Host.Wait(3.1f);
 		Assert.Equal(1, Application.loadedLevel);
 	}
@@ -55,8 +68,8 @@ public static class Play {
 	/// <summary>
 	/// From the splash through the menu's start button into the game's first frames.
 	/// </summary>
-	public static GamePlay ToGame() {
-		ToMenu();
+	public static GamePlay Game() {
+		Menu();
 		Host.Run("tap startButton");
 		Host.Wait(0.5f);
 		Assert.Equal(2, Application.loadedLevel);

@@ -5,8 +5,7 @@ using Xunit;
 
 public class ShopTests {
 	static ShopScript OpenShop() {
-		Host.Boot();
-		Host.Wait(3.1f);
+		Play.Menu();
 		Host.Run("tap shopButton");
 		Host.Wait(0.2f);
 		Assert.Equal(3, Application.loadedLevel);
@@ -166,8 +165,7 @@ public class ShopTests {
 		GoogleIAB.storeProducts["hfiapultrapack"] = "$19.99";
 		GoogleIAB.purchases.Add(new GooglePurchase { productId = "hfiapremoveads" });
 		GoogleIAB.purchases.Add(new GooglePurchase { productId = "hfiapminipack" });
-		Host.Boot();
-		Host.Wait(3.1f);
+		Play.Menu();
 		Assert.Equal("$0.99", GlobalSettings.IAP_MICRO_PACK_PRICE);
 		Assert.True(GlobalSettings.HasRemovedAds());
 		Assert.Single(GoogleIAB.purchases);
