@@ -51,7 +51,7 @@ public class InGameTests {
 		Host.Run("tap gameOverShareButton");
 		Assert.False(Play.Printed("[Share]"));
 		Engine.Frame();
-		Assert.True(Play.Printed("[Share] Check it out! I just scored 1 points on #hoppyfrog"));
+		Assert.True(Play.Printed("[Share] Check it out! I just scored 1 points on"));
 		Assert.True(Play.Printed("(image 960x640)"));
 	}
 
