@@ -23,7 +23,6 @@ public static partial class Scenes {
 	static BoxCollider Box(Transform item, float width, float height) {
 		BoxCollider box = item.gameObject.AddComponent<BoxCollider>();
 		box.size = new Vector3(width, height, 1);
-		box.isTrigger = true;
 		return box;
 	}
 

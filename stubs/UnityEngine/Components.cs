@@ -58,8 +58,6 @@ namespace UnityEngine {
 	}
 
 	public class Collider : Component {
-		public bool isTrigger;
-
 		public virtual Bounds bounds {
 			get { return new Bounds(transform.position, new Vector3(0, 0, 0)); }
 		}
