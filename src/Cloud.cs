@@ -123,7 +123,6 @@ public class Cloud : Platform {
         cloudType = theCloudType;
 		if (cloudType == CloudType.CLOUD_UP_DOWN) {
 			cloudType = CloudType.CLOUD_UP_DOWN;
-			cloudMoveVector = new Vector3(0, cloudVerticalVelocity,0);
 			if (currentScore > GlobalSettings.hardDifficultyScore) {
 				cloudVerticalVelocity = GetRandomSpeedHard();
 			} else if (currentScore > GlobalSettings.mediumDifficultyScore) {
@@ -131,6 +130,7 @@ public class Cloud : Platform {
 			} else {
  				cloudVerticalVelocity = GetRandomSpeed();
 			}
+			cloudMoveVector = new Vector3(0, cloudVerticalVelocity,0);
 
 			// The GetRandomSpeed helpers always return positive values, so this branch always
 			// starts the cloud moving up.

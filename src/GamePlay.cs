@@ -2388,13 +2388,17 @@ public class GamePlay : MonoBehaviour {
 			return;
 		}
 		
-		// Gravity only acts when the frog is free. Falls are capped at -9 normally;
-		// maxParachuteSpeed is not used here.
+		// Gravity only acts when the frog is free. Falls are capped at -9 normally, and at
+		// maxParachuteSpeed while a living frog's chute is open.
 		if (playerFrog.position.y > waterLevel && !lockedToCloud && !turtleMaster.GetIsLockedToTurtle()) {
 			moveVelocity.y -= gravityForce * Time.deltaTime;
 			
 			if (moveVelocity.y < maxFallSpeed) {
 				moveVelocity.y = maxFallSpeed;
+			}
+			
+			if (chuteOpen && !hitDeadlyObject && moveVelocity.y < maxParachuteSpeed) {
+				moveVelocity.y = maxParachuteSpeed;
 			}
 		}
 	}

@@ -22,7 +22,8 @@ public class PlayerScript : MonoBehaviour {
 	public Transform soundCatchFly;
 	
 	/// <summary>
-	/// The catch-fly frame stays up for just over 0.2 s. Update then forces the normal frame back.
+	/// The catch-fly frame stays up for just over 0.2 s. Update then forces prevFrame back: the
+	/// frame before the catch, or the last request made during it.
 	/// </summary>
 	private float catchFlyFrameDelay = 0.2f;
 	private float catchFlyFrameTimer = 0f;
@@ -65,7 +66,7 @@ public class PlayerScript : MonoBehaviour {
 				catchFlyFrameTimer = 0;
 				// The force flag is required. Without it SetFrame ignores the request while the
 				// catch-fly frame is up, and the frog would stay on that frame.
-				SetFrame (PlayerAnimation.FRAME_NORMAL, true);
+				SetFrame (prevFrame, true);
 			}
 		}
 	}
@@ -159,11 +160,12 @@ public class PlayerScript : MonoBehaviour {
 		if (isDead)
 			return;
 		
-		// While the catch-fly frame is up, non-forced requests are not shown. The request is only
-		// stored in prevFrame.
+		// While the catch-fly frame is up, non-forced requests are not shown. The request is
+		// stored in prevFrame, which Update shows once the catch-fly frame is over.
 		if (currentFrame == PlayerAnimation.FRAME_CATCH_FLY && !forceFrame)
 		{
-			prevFrame = theFrame;
+			if (theFrame != PlayerAnimation.FRAME_CATCH_FLY)
+				prevFrame = theFrame;
 			return;
 		}
 		

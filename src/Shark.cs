@@ -188,12 +188,14 @@ public class Shark : MonoBehaviour {
 					transform.Translate (0,-sharkJumpSpeed * Time.deltaTime,0);
 				
 				// An underwater attack ends 3 units below the start. The shark snaps back to its
-				// start height and stops, and it needs StartShark to move again.
+				// start height and stops, and it needs StartShark to move again; its next attack
+				// rises again.
 				if (underwaterAttack && transform.position.y < sharkStartPos.y - 3)
 				{
 					transform.position = new Vector3 (transform.position.x, sharkStartPos.y, transform.position.z);
 					attacking = false;
 					started = false;
+					jumpingUp = true;
 				}
 			
 				// A normal attack ends at the start height. Resetting jumpingUp and restoring the

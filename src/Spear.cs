@@ -68,6 +68,7 @@ public class Spear : MonoBehaviour {
 		moveRadius = easyMoveRadius;
 
 		speerVelocity = speerVelocityUp;
+		moveVector.y = movingUp ? speerVelocityUp : -speerVelocityDown;
 	}
 	
 	// Use this for initialization

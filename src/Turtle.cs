@@ -80,6 +80,8 @@ public class Turtle : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
+		if (!enabled)
+			return;
 		
 		UpdateFrame ();
 		
@@ -93,7 +95,7 @@ public class Turtle : MonoBehaviour {
 	void OnTriggerEnter (Collider other) {
 		
 		//first check if its a frog or player
-		if (other.gameObject.tag == "Player") {
+		if (enabled && other.gameObject.tag == "Player") {
 			
 			rising = true;
 			

@@ -37,6 +37,7 @@ public class GameTests {
 		float before = Frog.position.y;
 		Host.Wait(0.2f);
 		float chuteDrop = before - Frog.position.y;
+		Assert.Equal(0.4f, chuteDrop, 2);
 		Host.Run("release");
 		Host.Wait(0.05f);
 		Assert.Equal(PlayerScript.PlayerAnimation.FRAME_NORMAL, Frame);

@@ -211,12 +211,33 @@ public class RuleTests {
 		frog.SetFrame(PlayerScript.PlayerAnimation.FRAME_JUMP);
 		Assert.Equal(PlayerScript.PlayerAnimation.FRAME_CATCH_FLY, frog.GetFrame());
 		Host.Wait(0.25f);
-		Assert.Equal(PlayerScript.PlayerAnimation.FRAME_NORMAL, frog.GetFrame());
-		Assert.True(frog.normalFrame.position.x > -500000 && frog.catchFlyFrame.position.x < -500000);
+		Assert.Equal(PlayerScript.PlayerAnimation.FRAME_JUMP, frog.GetFrame());
+		Assert.True(frog.jumpFrame.position.x > -500000 && frog.catchFlyFrame.position.x < -500000);
 
 		frog.SetFrame(PlayerScript.PlayerAnimation.FRAME_BURN, true);
 		frog.SetFrame(PlayerScript.PlayerAnimation.FRAME_NORMAL, true);
 		Assert.Equal(PlayerScript.PlayerAnimation.FRAME_BURN, frog.GetFrame());
 		Assert.True(frog.burnFrame.position.x > -500000 && frog.normalFrame.position.x < -500000);
+	}
+
+	[Fact]
+	public void OnlyAnEnabledTurtleRisesUnderThePlayer() {
+		Play.Reset();
+		Turtle turtle = Scenes.Frames(Scenes.Piece<Turtle>("turtle", "Turtle", 0, -2, 1.2f, 1.0f), "turtleDownFrame");
+		Engine.Frame();
+		turtle.SetEnabled(false);
+		GameObject frog = new GameObject("frog");
+		frog.tag = "Player";
+		frog.transform.position = new Vector3(0, -2, 0);
+		frog.AddComponent<BoxCollider>();
+		Engine.Frame();
+		Assert.False(turtle.GetIsLockedToTurtle());
+
+		turtle.SetEnabled(true);
+		frog.transform.position = new Vector3(5, -2, 0);
+		Engine.Frame();
+		frog.transform.position = new Vector3(0, -2, 0);
+		Engine.Frame();
+		Assert.True(turtle.GetIsLockedToTurtle());
 	}
 }
