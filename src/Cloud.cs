@@ -64,7 +64,7 @@ public class Cloud : Platform {
 	bool cloudFrozen = false;
 
 	RaycastHit colliderHit;
-	Transform skaterTransform;
+	Transform playerTransform;
 	Transform collisionPoint;
 	public bool prevCollision;
 	public float xLockOffset;
@@ -73,7 +73,7 @@ public class Cloud : Platform {
 	float cloudMoveTimer;
 	bool movingUp;
 
-	public Vector3 GetCarVelocity() {
+	public Vector3 GetCloudVelocity() {
 		return cloudVelocity;
 	}
 

@@ -113,7 +113,7 @@ public class Eel : MonoBehaviour {
 		eelSoundDisabled = false;
 	}
 
-	public void UpdateMovement(Transform theSkater) {
+	public void UpdateMovement(Transform thePlayer) {
 		transform.position = new Vector3(transform.position.x + (moveVector.x * Time.deltaTime), transform.position.y + (moveVector.y * Time.deltaTime), transform.position.z);
 
 		{

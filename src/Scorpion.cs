@@ -168,13 +168,13 @@ public class Scorpion : MonoBehaviour {
 		scorpionSoundDisabled = false;
 	}
 	
-	public void UpdateMovement (Transform theSkater)
+	public void UpdateMovement (Transform thePlayer)
 	{
-		if (transform.position.x < theSkater.position.x )
+		if (transform.position.x < thePlayer.position.x )
 		{
 			// The chase starts once, when the scorpion is left of the target and within 20 units.
 			// For a target at x 50, that means x between 30 and 50. It then turns to walk right.
-			if (transform.position.x > theSkater.position.x - 20 && !startedChasing)
+			if (transform.position.x > thePlayer.position.x - 20 && !startedChasing)
 			{
 				startedChasing = true;
 			

@@ -110,7 +110,7 @@ public class Spear : MonoBehaviour {
 		spearSoundDisabled = false;
 	}
 	
-	public void UpdateMovement(Transform theSkater)
+	public void UpdateMovement(Transform thePlayer)
 	{
 		// use current linear vector
 		this.transform.position = new Vector3(this.transform.position.x + (moveVector.x * Time.deltaTime), 

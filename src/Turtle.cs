@@ -152,7 +152,7 @@ public class Turtle : MonoBehaviour {
 	}
 	
 	//has to be called in update with delta time
-	public void UpdateMovement (Transform theSkater) {
+	public void UpdateMovement (Transform thePlayer) {
 		
 		// After the boost there is a 0.3 s wait, then the turtle sinks at 5 units per second,
 		// about 0.12 s from -1.4 to -2.0. finishedSinking is set on the first frame at or below
@@ -188,12 +188,12 @@ public class Turtle : MonoBehaviour {
 		if (rising) {
 			
 			// The turtle follows the player's x and carries the player 0.5 above its own y.
-			transform.position = new Vector3 (theSkater.position.x, transform.position.y + (7.0f * Time.deltaTime), transform.position.z);
-			theSkater.position = new Vector3 (theSkater.position.x, transform.position.y + 0.5f, theSkater.position.z);
+			transform.position = new Vector3 (thePlayer.position.x, transform.position.y + (7.0f * Time.deltaTime), transform.position.z);
+			thePlayer.position = new Vector3 (thePlayer.position.x, transform.position.y + 0.5f, thePlayer.position.z);
 		}
 		else {
 			
-			transform.position = new Vector3 (theSkater.position.x, transform.position.y, transform.position.z);
+			transform.position = new Vector3 (thePlayer.position.x, transform.position.y, transform.position.z);
 		}
 		
 		
