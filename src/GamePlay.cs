@@ -513,7 +513,7 @@ public class GamePlay : MonoBehaviour {
 	/// The game is frozen while Upsight content is on screen. The dismissed and Chartboost-closed
 	/// handlers set timeScale back to 1.
 	/// </summary>
-	private void PlayHavenContentShown(string theVar) {
+	private void PlayHavenContentShown(string placementID) {
 		Time.timeScale = 0.0f;
 	}
 
@@ -1008,49 +1008,49 @@ public class GamePlay : MonoBehaviour {
 						soundPurchased.audio.Play();
 					}
 					
-					string purchaseTegra = string.Empty;
+					string purchaseTurtleRange = string.Empty;
 					int purchaseTurtleCount = GlobalSettings.GetTimesPurchasedTurtlePack();
 					
 					if (purchaseTurtleCount <= 10) {
-						purchaseTegra = string.Empty + purchaseTurtleCount;
+						purchaseTurtleRange = string.Empty + purchaseTurtleCount;
 					}
 					else if (purchaseTurtleCount > 10 && purchaseTurtleCount <= 20) {
-						purchaseTegra = "11-20";
+						purchaseTurtleRange = "11-20";
 					}
 					else if (purchaseTurtleCount > 20 && purchaseTurtleCount <= 30) {
-						purchaseTegra = "21-30";
+						purchaseTurtleRange = "21-30";
 					}
 					else if (purchaseTurtleCount > 30 && purchaseTurtleCount <= 40) {
-						purchaseTegra = "31-40";
+						purchaseTurtleRange = "31-40";
 					}
 					else if (purchaseTurtleCount > 40 && purchaseTurtleCount <= 50) {
-						purchaseTegra = "41-50";
+						purchaseTurtleRange = "41-50";
 					}
 					else if (purchaseTurtleCount > 50 && purchaseTurtleCount <= 80) {
-						purchaseTegra = "51-80";
+						purchaseTurtleRange = "51-80";
 					}
 					else if (purchaseTurtleCount > 80 && purchaseTurtleCount <= 120) {
-						purchaseTegra = "81-120";
+						purchaseTurtleRange = "81-120";
 					}
 					else if (purchaseTurtleCount > 120 && purchaseTurtleCount <= 150) {
-						purchaseTegra = "121-150";
+						purchaseTurtleRange = "121-150";
 					}
 					else if (purchaseTurtleCount > 150 && purchaseTurtleCount <= 200) {
-						purchaseTegra = "151-200";
+						purchaseTurtleRange = "151-200";
 					}
 					else if (purchaseTurtleCount > 200 && purchaseTurtleCount <= 300) {
-						purchaseTegra = "201-300";
+						purchaseTurtleRange = "201-300";
 					}
 					else if (purchaseTurtleCount > 300) {
-						purchaseTegra = "Over 300";
+						purchaseTurtleRange = "Over 300";
 					}
 					else {
-						purchaseTegra = "Undefined";
+						purchaseTurtleRange = "Undefined";
 					}
 					
 					string buyTurtleEvent = "BUY_TURTLE";
 					string buyTurtleParam = "TIMES_BOUGHT";
-					string buyTurtleValue = purchaseTegra;
+					string buyTurtleValue = purchaseTurtleRange;
 					
 					Dictionary<string, int> tempProps = new Dictionary<string, int>();
 					tempProps.Add("BEST_SCORE", GlobalSettings.GetBestScore());

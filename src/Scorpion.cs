@@ -26,13 +26,13 @@ public class Scorpion : MonoBehaviour {
 	private float hardMoveRadius = 4.0f;
 	private float easyMoveRadius = 2.7f;
 	private Vector3 scorpionStartPos;
-	private float eelFrameDelay = 0.3f;
+	private float scorpionFrameDelay = 0.3f;
 	private float scorpionFrameTimer = 0.0f;
 	
 	private bool frameOneOn = true;
 	private int collisionCount = 0;
 	private bool reachedEndOfLand = false;
-	private bool eelGrounded = false;
+	private bool scorpionGrounded = false;
 	
 	private bool scorpionSoundDisabled = true;
 	
@@ -92,7 +92,7 @@ public class Scorpion : MonoBehaviour {
 		
 		scorpionFrameTimer += Time.deltaTime;
 		// Walking frames alternate every 0.3 s.
-		if (scorpionFrameTimer >= eelFrameDelay)
+		if (scorpionFrameTimer >= scorpionFrameDelay)
 		{
 			UpdateFrame();
 			scorpionFrameTimer = 0;

@@ -25,8 +25,8 @@ public class Spear : MonoBehaviour {
 	private float moveRadius = 2.9f;
 	private float hardMoveRadius = 2.9f;
 	private float easyMoveRadius = 1.2f;
-	private float eelFrameDelay = 0.3f;
-	private bool eelOn = true;
+	private float spearFrameDelay = 0.3f;
+	private bool spearOn = true;
 	
 	private bool spearSoundDisabled = true;
 	
@@ -35,7 +35,7 @@ public class Spear : MonoBehaviour {
 	public Transform spearFrame;
 	
 
-	private float eelFrameTimer = 0;
+	private float spearFrameTimer = 0;
 		
 	// collision detection counter
 	private int collisionCount = 0;

@@ -305,7 +305,7 @@ public class StartScene : MonoBehaviour {
 
 	}
 	
-	void PlayHavenContentShown (String theVar) {
+	void PlayHavenContentShown (String placementID) {
 
 		// Game time is frozen while Upsight content covers the menu.
 		Time.timeScale = 0.0f;
