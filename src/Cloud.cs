@@ -198,10 +198,6 @@ public class Cloud : Platform {
 	}
 
 	public void SnapPlayerToCloudSurface(Transform thePlayer, Transform collisionPoint) {
-		float newRootPosY = transform.position.y + 0.9f;
-
-        float roofCenterToRootYDiff = 0f;
-
 		// Only x follows the lock offset; y is pinned 0.7 above the cloud's origin every frame.
 		thePlayer.position = new Vector3(transform.position.x + xLockOffset, transform.position.y + 0.7f, thePlayer.position.z);
 

@@ -116,27 +116,24 @@ public class Eel : MonoBehaviour {
 	public void UpdateMovement(Transform thePlayer) {
 		transform.position = new Vector3(transform.position.x + (moveVector.x * Time.deltaTime), transform.position.y + (moveVector.y * Time.deltaTime), transform.position.z);
 
-		{
-			float startY = eelStartPos.y;
-			float newY = transform.position.y;
-			float radius = moveRadius;
-			if (movingUp) {
-                // The position is clamped to the top before reversing, which keeps the range fixed
-                // despite frame overshoot.
-                if (newY - startY >= radius) {
-					moveVector.y = -eelVelocity;
-					moveVector.x = 0;
-					transform.position = new Vector3(transform.position.x, startY + radius, transform.position.z);
-					movingUp = false;
-				}
-			} else {
-                // A grounded eel never turns back up at the bottom, so it keeps sinking.
-                if (startY - newY >= radius && !eelGrounded) {
-					moveVector.y = eelVelocity;
-					moveVector.x = 0;
-					transform.position = new Vector3(transform.position.x, startY - radius, transform.position.z);
-					movingUp = true;
-				}
+		float startY = eelStartPos.y;
+		float newY = transform.position.y;
+		if (movingUp) {
+            // The position is clamped to the top before reversing, which keeps the range fixed
+            // despite frame overshoot.
+            if (newY - startY >= moveRadius) {
+				moveVector.y = -eelVelocity;
+				moveVector.x = 0;
+				transform.position = new Vector3(transform.position.x, startY + moveRadius, transform.position.z);
+				movingUp = false;
+			}
+		} else {
+            // A grounded eel never turns back up at the bottom, so it keeps sinking.
+            if (startY - newY >= moveRadius && !eelGrounded) {
+				moveVector.y = eelVelocity;
+				moveVector.x = 0;
+				transform.position = new Vector3(transform.position.x, startY - moveRadius, transform.position.z);
+				movingUp = true;
 			}
 		}
 	}

@@ -330,7 +330,7 @@ public class GamePlay : MonoBehaviour {
 		// Application.unityVersion is read as single digits at string positions 0, 2 and 4, so
 		// "4.6.1" gives 4*100 + 6*10 + 1 = 461. A two-digit part such as "4.10.0" reads the wrong
 		// characters, and a string shorter than five characters throws.
-		unityVersion = ((int)unityVersionTmp[0] - 48) * 100 + ((int)unityVersionTmp[2] - 48) * 10 + ((int)unityVersionTmp[4] - 48);
+		unityVersion = (unityVersionTmp[0] - 48) * 100 + (unityVersionTmp[2] - 48) * 10 + (unityVersionTmp[4] - 48);
 		
 		if (!iOS_PostToServices.CanPostToActivity()) {
 			gameOverShareButton.localPosition = new Vector3(-99999.0f, -99999.0f, -99999.0f);
@@ -2173,13 +2173,10 @@ public class GamePlay : MonoBehaviour {
 		// While the turtle carries the frog, it is unlocked from every platform and its vertical
 		// motion stops. Fly pickup and cloud landing are skipped for that frame.
 		if (turtleMaster.GetIsLockedToTurtle() && GlobalSettings.hasTurtle) {
-			bool stuck = false;
-			
 			for (int i = 0; i < platformBuffer.Length; i++) {
 				if (platformBuffer[i] != null) {
 					if (platformBuffer[i].GetLockedToPlatform()) {
 						platformBuffer[i].SetLockedToPlatform(false, playerFrog);
-						stuck = true;
 						lockedToCloud = false;
 					}
 				}

@@ -145,7 +145,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("gamesFirstTurtleOffer");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out gamesFirstTurtleOffer)) {
@@ -155,7 +154,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("gamesBetweenTurtleOffer");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out gamesBetweenTurtleOffer)) {
@@ -165,7 +163,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("turtleOfferPrice");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out turtleOfferPrice)) {
@@ -175,7 +172,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("gamesBeforeRedirectToShop");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out gamesBeforeRedirectToShop)) {
@@ -185,7 +181,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("gamesBeforeInterstitialsMainMenu");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out gamesBeforeInterstitialsMainMenu)) {
@@ -195,7 +190,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("gamesBeforeInterstitialsGameOver");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out gamesBeforeInterstitialsGameOver)) {
@@ -205,7 +199,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("includeChartboostInWaterfall");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				int tempIntVal = 0;
@@ -224,7 +217,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("includePlayHavenInWaterfall");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				int tempIntVal = 0;
@@ -243,7 +235,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("includeFuseInWaterfall");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				int tempIntVal = 0;
@@ -261,7 +252,6 @@ public class GlobalSettings : MonoBehaviour
 			}
 			
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("includeChartboostInWaterfallGameOver");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				int tempIntVal = 0;
@@ -278,7 +268,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("includePlayHavenInWaterfallGameOver");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				int tempIntVal = 0;
@@ -295,7 +284,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("includeFuseInWaterfallGameOver");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				int tempIntVal = 0;
@@ -313,7 +301,6 @@ public class GlobalSettings : MonoBehaviour
 			}
 			
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("frogPricesText");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 					// The remote text replaces the prices as it stands. Parsing happens later in
@@ -321,7 +308,6 @@ public class GlobalSettings : MonoBehaviour
 					frogPricesText = tempVal;
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("mediumDifficultyScore");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out mediumDifficultyScore)) {
@@ -331,7 +317,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("hardDifficultyScore");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out hardDifficultyScore)) {
@@ -341,7 +326,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("enableRateAppFlyPurchase");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out enableRateAppFlyPurchase)) {
@@ -351,7 +335,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("showAdmobAds");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out showAdmobAds)) {
@@ -361,7 +344,6 @@ public class GlobalSettings : MonoBehaviour
 				}
 			}
 			
-			tempVal = string.Empty;
 			tempVal = string.Empty+FuseAPI.GetGameConfigurationValue("gamesBeforeInterstitialsGameOverFirstTimeUser");
 			if (!tempVal.Trim().Equals(string.Empty)) {
 				if(int.TryParse(tempVal,out gamesBeforeInterstitialsGameOverFirstTimeUser)) {

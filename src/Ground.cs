@@ -44,10 +44,9 @@ public class Ground : Platform {
 
     public void SnapPlayerToLandSurface(Transform thePlayer, Transform collisionPoint)
     {
-        float thePlatformHeight = 0;
-            // Only y changes. The player is placed 1.74 units above the ground's origin, wherever
-            // contact happened.
-            thePlatformHeight = (transform.position.y + 1.74f);
+        // Only y changes. The player is placed 1.74 units above the ground's origin, wherever
+        // contact happened.
+        float thePlatformHeight = transform.position.y + 1.74f;
         thePlayer.position = new Vector3(thePlayer.position.x, thePlatformHeight, thePlayer.position.z);
     }
 

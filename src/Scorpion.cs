@@ -191,9 +191,6 @@ public class Scorpion : MonoBehaviour {
 		{
 		
 			transform.position = new Vector3 (transform.position.x + (moveVector.x * Time.deltaTime), transform.position.y + (moveVector.y * Time.deltaTime), transform.position.z);
-			float scorpStart = scorpionStartPos.x;
-			float scorpCurrent = transform.position.x;
-			bool ignore = false;
 		}
 	}
 }

@@ -742,9 +742,6 @@ public class ShopScript : MonoBehaviour {
 			ShowLoadingScreen();			
 				
 			// flag product id in game
-			purchaseProductId = GlobalSettings.iapMicroPackID; 
-
-			// make a filler so the apps can confirm the data came back from the shop API requests
 			purchaseProductId = GlobalSettings.iapMicroPackID.ToLowerInvariant();
 
 
@@ -758,9 +755,6 @@ public class ShopScript : MonoBehaviour {
 			ShowLoadingScreen();
 
 			// flag product id in game
-			purchaseProductId = GlobalSettings.iapMiniPackID; 
-			
-			// make a filler so the apps can confirm the data came back from the shop API requests
 			purchaseProductId = GlobalSettings.iapMiniPackID.ToLowerInvariant();
 			
 			if(GlobalSettings.SelectedAndroidStore == GlobalSettings.AndroidStore.GOOGLE_PLAY)
@@ -773,9 +767,6 @@ public class ShopScript : MonoBehaviour {
 			ShowLoadingScreen();
 
 			// flag product id in game
-			purchaseProductId = GlobalSettings.iapBigPackID; 
-			
-			// make a filler so the apps can confirm the data came back from the shop API requests
 			purchaseProductId = GlobalSettings.iapBigPackID.ToLowerInvariant();
 			
 			if(GlobalSettings.SelectedAndroidStore == GlobalSettings.AndroidStore.GOOGLE_PLAY)
@@ -788,9 +779,6 @@ public class ShopScript : MonoBehaviour {
 			ShowLoadingScreen();
 
 			// flag product id in game
-			purchaseProductId = GlobalSettings.iapMegaPackID; 
-			
-			// make a filler so the apps can confirm the data came back from the shop API requests
 			purchaseProductId = GlobalSettings.iapMegaPackID.ToLowerInvariant();
 			
 			if(GlobalSettings.SelectedAndroidStore == GlobalSettings.AndroidStore.GOOGLE_PLAY)
@@ -803,9 +791,6 @@ public class ShopScript : MonoBehaviour {
 			ShowLoadingScreen();
 
 			// flag product id in game
-			purchaseProductId = GlobalSettings.iapUltraPackID; 
-			
-			// make a filler so the apps can confirm the data came back from the shop API requests
 			purchaseProductId = GlobalSettings.iapUltraPackID.ToLowerInvariant();
 			
 			if(GlobalSettings.SelectedAndroidStore == GlobalSettings.AndroidStore.GOOGLE_PLAY)
@@ -818,9 +803,6 @@ public class ShopScript : MonoBehaviour {
 			ShowLoadingScreen();
 				
 			// flag product id in game
-			purchaseProductId = GlobalSettings.iapRemoveAdsID; 
-			
-			// make a filler so the apps can confirm the data came back from the shop API requests
 			purchaseProductId = GlobalSettings.iapRemoveAdsID.ToLowerInvariant();
 			
 			if(GlobalSettings.SelectedAndroidStore == GlobalSettings.AndroidStore.GOOGLE_PLAY)

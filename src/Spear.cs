@@ -120,18 +120,11 @@ public class Spear : MonoBehaviour {
 		// compute heights
 		float startY = spearStartPos.y;
 		float currentY = this.transform.position.y;
-
-		float compareYPos = 0;
-		
-		bool seaLevel = false;
 		
 		if(movingUp)
 		{
-			seaLevel = true;
-			compareYPos = startY;
-
 			// check if we need to correct for overbounce
-			if(currentY-compareYPos >= moveRadius)
+			if(currentY-startY >= moveRadius)
 			{
 				// invert y velocity
 				moveVector.y = -speerVelocityDown;
@@ -146,10 +139,8 @@ public class Spear : MonoBehaviour {
 		}
 		else
 		{
-			compareYPos = startY;
-			
 			// check if we need to correct for overbounce
-			if(compareYPos-currentY>= moveRadius
+			if(startY-currentY>= moveRadius
 			  	&& !spearGrounded)
 			{
 				// invert y velocity
