@@ -37,13 +37,13 @@ public class Scorpion : MonoBehaviour {
 	private bool scorpionSoundDisabled = true;
 	
 	/// <summary>
-	/// -1.8 equals the easy velocity. This does not clear disabled.
+	/// This does not clear disabled.
 	/// </summary>
 	public void ResetScorpion()
 	{
 		startedChasing = false;
 		walkingLeft = true;
-		scorpionVelocity = -1.8f;
+		scorpionVelocity = scorpionVelocityEasy;
 		moveVector = new Vector3(0,0);
 		reachedEndOfLand = false;
 	}
